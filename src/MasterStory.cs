@@ -78,7 +78,7 @@ public class MasterStory : MonoBehaviour
 		lastPlayer = state;
 		// Player 0 is hit only when the AI shoots with a bullet; player 1 only when the player
 		// shoots while holding a bullet.
-		players[0].doAction(ai.IsAIShot());
+		players[0].doAction(ai.getChooice() == PlayerState.Shoot && players[1].GetBulletNumber() > 0);
 		players[1].doAction(state == PlayerState.Shoot && players[0].GetBulletNumber() > 0);
 	}
 	

@@ -1,0 +1,32 @@
+using System.Linq;
+using Xunit;
+
+public class AiTests
+{
+    /// <summary>The seeds are ones whose draws stay at or below the hardness, so no random move is made.</summary>
+    static PlayerState[] Answers(int hard, int seed, params int[] playerChoices)
+    {
+        UnityEngine.Random.InitState(seed);
+        var ai = new AI(hard);
+        return playerChoices.Select(choice =>
+        {
+            ai.Turn(choice);
+            return ai.getChooice();
+        }).ToArray();
+    }
+
+    [Fact]
+    public void EasyReloadsWhileThePlayerIsLoadedAndShootsOnceThePlayerIsEmpty()
+    {
+        // The player fails, reloads, shoots, then evades.
+        Assert.Equal(new[] { PlayerState.Relode, PlayerState.Relode, PlayerState.Shoot, PlayerState.Relode },
+            Answers(50, 9, 0, 1, 3, 2));
+    }
+
+    [Fact]
+    public void ThinkerWithFullLifeShootsWhenLoadedElseReloads()
+    {
+        Assert.Equal(new[] { PlayerState.Relode, PlayerState.Shoot, PlayerState.Relode },
+            Answers(80, 1, 0, 0, 0));
+    }
+}
