@@ -49,7 +49,7 @@ public static partial class Game
 
     static void SecondMachine(string command)
     {
-        var player = ShowdownManager.singleton?.players.FirstOrDefault(p => !p.isLocalPlayer && p.gameObject.activeInHierarchy);
+        TapTapShoot.Player Joined() => ShowdownManager.singleton?.players.FirstOrDefault(p => !p.isLocalPlayer && p.gameObject.activeInHierarchy);
         var room = secondMachine.GetComponent<MultiplayMainMenuFindRoom>().ScrollContent.transform.Cast<Transform>()
             .Select(t => t.GetComponent<MultiplayMainMenuServerItem>())
             .FirstOrDefault(item => command == "join " + item.RoomName && Clickable(item.gameObject));
@@ -59,10 +59,10 @@ public static partial class Game
         {
             room.JoinGame();
             // A joined machine leaves its menu for the game.
-            if (ShowdownManager.singleton?.players.Count == 2) secondMachine.SetActive(false);
+            if (Joined() != null) secondMachine.SetActive(false);
         }
-        else if (choices.TryGetValue(command, out var choice) && player?.state == PlayerState.Choose)
-            player.CmdSendAction(choice);
+        else if (choices.TryGetValue(command, out var choice) && Joined()?.state == PlayerState.Choose)
+            Joined().CmdSendAction(choice);
         else
             NotOnScreen("p2 " + command);
     }

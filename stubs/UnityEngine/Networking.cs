@@ -29,9 +29,8 @@ namespace UnityEngine.Networking
 
     public static class NetworkServer
     {
-        public static bool active { get; private set; }
-
-        public static bool Listen(MatchInfo matchInfo, int listenPort) => active = true;
+        /// <summary>The host is this process, so there is nothing to open.</summary>
+        public static bool Listen(MatchInfo matchInfo, int listenPort) => true;
     }
 
     public class NetworkManager : MonoBehaviour
