@@ -6,7 +6,8 @@ public class AI
 	private int hard;
 	private int _myBullets;
 	private int _hisBullets;
-	private int LifeRemain;
+	public int LifeRemain;
+	private bool _loadedShot;
 
 	public AI (int hard)
 	{
@@ -22,7 +23,7 @@ public class AI
 
 	public bool IsAIShot()
 	{
-		return _choice == PlayerState.Shoot && _myBullets > 0;
+		return _loadedShot;
 	}
 	
 	/// <summary>
@@ -35,7 +36,7 @@ public class AI
 			_hisBullets++;
 		}
 
-		if (lastPlayer == 3) {
+		if (lastPlayer == 3 && _hisBullets > 0) {
 			_hisBullets--;
 		}
 		// Random.Range(0,100) returns 0 to 99, so a hardness of 85 plays a strategy about 85
@@ -51,9 +52,10 @@ public class AI
 		} else {
 			Hirohic (lastPlayer);
 		}
-		// Bullets are counted from the choice alone, so shooting with zero bullets drives the
-		// count below zero.
-		if (_choice == PlayerState.Shoot) {
+		// A shot spends a bullet only when there is one, as the real count does; IsAIShot reads
+		// whether it was loaded after the bullet is spent.
+		_loadedShot = _choice == PlayerState.Shoot && _myBullets > 0;
+		if (_loadedShot) {
 			_myBullets--;
 		} else if (_choice == PlayerState.Relode) {
 			_myBullets++;

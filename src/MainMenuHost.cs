@@ -33,8 +33,12 @@ public class MainMenuHost : MonoBehaviour
 
     public void OnMatchCreate (bool success, string extendedInfo, MatchInfo matchInfo)
     {
-        // Kept so the room can later be destroyed by its id; success is not checked before
-        // matchInfo is used.
+        if (!success)
+        {
+            Debug.LogError("Create match failed");
+            return;
+        }
+        // Kept so the room can later be destroyed by its id.
         _netId = (ulong)matchInfo.networkId;
         MatchInfo info = matchInfo;
         NetworkServer.Listen(info,9000);

@@ -63,8 +63,15 @@ public class MasterStory : MonoBehaviour
 
     public void QuitGame()
     {
-        // Uses go, which is set only when the Options object was found.
-        go.LoadMenu();
+        // Without the Options object the menu is loaded by its build index, as GameLoop does.
+        if (go != null)
+        {
+            go.LoadMenu();
+        }
+        else
+        {
+            SceneManager.LoadScene(0);
+        }
     }
 
     /// <summary>
@@ -73,6 +80,7 @@ public class MasterStory : MonoBehaviour
     public void setPlayerState(int player_num, PlayerState state)
 	{
 		players[0].SetState(state);
+		ai.LifeRemain = players[1].GetHealth();
 		ai.Turn ((int)lastPlayer);
 		players [1].SetState (ai.getChooice());
 		lastPlayer = state;

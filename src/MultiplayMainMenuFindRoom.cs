@@ -37,8 +37,11 @@ public class MultiplayMainMenuFindRoom : MonoBehaviour
 
 	public void OnMatchList (bool success, string extendedInfo, List<MatchInfoSnapshot> matches)
 	{
-		// Clears the previous list before adding the new rooms; matches is used without checking
-		// success.
+		// A failed request keeps the previous list; otherwise it is cleared before adding the new rooms.
+		if (!success)
+		{
+			return;
+		}
 		foreach (Transform t in ScrollContent.transform)
 		{
 			Destroy(t.gameObject);

@@ -67,9 +67,8 @@ public class TapHandler : MonoBehaviour
         tap_button_go.SetActive(false);
         tap_Image.SetActive(false);
         timer_go.SetActive(false);
-        // The X and V markers are cleared straight away, so the X set just above can never be
-        // seen.
-        XImage.SetActive(false);
+        // A miss keeps the X marker shown until the next roll starts; the V marker is cleared.
+        XImage.SetActive(!this.isSucceded);
         VImage.SetActive(false);
         hand.SetActive(false);
         timerfail.SetActive(false);

@@ -29,4 +29,18 @@ public class AiTests
         Assert.Equal(new[] { PlayerState.Relode, PlayerState.Shoot, PlayerState.Relode },
             Answers(80, 1, 0, 0, 0));
     }
+
+    [Fact]
+    public void AShotWithNoBulletSpendsNoneOnEitherSideAndTheNextLoadedShotIsSignalled()
+    {
+        // Seed 65: a random shot with no bullet, then Easy; the player shoots empty, then fails.
+        UnityEngine.Random.InitState(65);
+        var ai = new AI(50);
+        var shots = new[] { 0, 3, 0 }.Select(choice =>
+        {
+            ai.Turn(choice);
+            return (ai.getChooice(), ai.IsAIShot());
+        });
+        Assert.Equal(new[] { (PlayerState.Shoot, false), (PlayerState.Relode, false), (PlayerState.Shoot, true) }, shots);
+    }
 }
