@@ -30,13 +30,13 @@ public class AI
 	/// The player's last choice as an int (1 and 3 move the tracked bullets of the player); Failed
 	/// before the first round.
 	/// </summary>
-	public void Turn (int lastPlayer)
+	public void Turn (int lastPlayerChoice)
 	{
-		if (lastPlayer == 1) {
+		if (lastPlayerChoice == 1) {
 			_hisBullets++;
 		}
 
-		if (lastPlayer == 3 && _hisBullets > 0) {
+		if (lastPlayerChoice == 3 && _hisBullets > 0) {
 			_hisBullets--;
 		}
 		// Random.Range(0,100) returns 0 to 99, so a hardness of 85 plays a strategy about 85
@@ -46,11 +46,11 @@ public class AI
 		} else if (hard < 30) {
 			_choice = randomMove ();
 		} else if (hard < 60) {
-			Easy (lastPlayer);
+			Easy (lastPlayerChoice);
 		} else if (hard < 90) {
-			Thinker (lastPlayer);
+			Thinker (lastPlayerChoice);
 		} else {
-			Hirohic (lastPlayer);
+			Hirohic (lastPlayerChoice);
 		}
 		// A shot spends a bullet only when there is one, as the real count does; IsAIShot reads
 		// whether it was loaded after the bullet is spent.

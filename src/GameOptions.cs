@@ -27,24 +27,24 @@ public class GameOptions : MonoBehaviour {
             levelsSetting = new Level[5];
             levelIndex = 0;
             // Arguments are hero hp, enemy hp, AI hardness, tumbleweed speed and intro text.
-            levelsSetting[0] = enterCode(3, 2, 30, 5.0f, "");
-			levelsSetting [1] = enterCode (3, 3, 40, 6.0f, "");
-			levelsSetting [2] = enterCode (3, 4, 70, 7.0f, "");
-			levelsSetting [3] = enterCode (2, 3, 50, 8.0f, "");
-			levelsSetting [4] = enterCode (1, 2, 85, 7.0f, "");
+            levelsSetting[0] = createLevel(3, 2, 30, 5.0f, "");
+			levelsSetting [1] = createLevel (3, 3, 40, 6.0f, "");
+			levelsSetting [2] = createLevel (3, 4, 70, 7.0f, "");
+			levelsSetting [3] = createLevel (2, 3, 50, 8.0f, "");
+			levelsSetting [4] = createLevel (1, 2, 85, 7.0f, "");
 		} else if (singleton != this) {
 			Destroy (gameObject);
 		}
 	}
 
-	Level enterCode(int hp1, int hp2, int ai, float tumbleSpeed, string text){
-		var x = new Level ();
-		x.HeroAmountHp = hp1;
-		x.enemyAmountHp = hp2;
-		x.AiHardness = ai;
-		x.speedTumbleWeed = tumbleSpeed;
-		x.textIntro = text;
-		return x;
+	Level createLevel(int heroHp, int enemyHp, int aiHardness, float tumbleSpeed, string text){
+		var level = new Level ();
+		level.HeroAmountHp = heroHp;
+		level.enemyAmountHp = enemyHp;
+		level.AiHardness = aiHardness;
+		level.speedTumbleWeed = tumbleSpeed;
+		level.textIntro = text;
+		return level;
 	}
 
 	/// <summary>

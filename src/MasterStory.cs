@@ -13,12 +13,12 @@ public class MasterStory : MonoBehaviour
 	public GameObject readyMSG;
 	public GameObject startMSG;
 	private AI ai;
-	private PlayerState lastPlayer;
+	private PlayerState lastPlayerState;
 	public GameObject victoryImage;
 	public GameObject defeatImage;
     public GameObject turmblePrefab;
 
-    GameOptions go;
+    GameOptions gameOptions;
 
 	/// <summary>
 	/// Without the Options object the scene still runs with 3 lives each and a random AI hardness
@@ -30,10 +30,10 @@ public class MasterStory : MonoBehaviour
 		players[1].SetPlayerNum(1);
         if (GameObject.Find("Options") != null)
         {
-            go = GameObject.Find("Options").GetComponent<GameOptions>();
-            players[0].setHealth(go.getPlayerHp());
-            players[1].setHealth(go.getEnemyHp());
-            ai = new AI(go.getHard()); 
+            gameOptions = GameObject.Find("Options").GetComponent<GameOptions>();
+            players[0].setHealth(gameOptions.getPlayerHp());
+            players[1].setHealth(gameOptions.getEnemyHp());
+            ai = new AI(gameOptions.getHard()); 
         }
         else
         {
@@ -49,7 +49,7 @@ public class MasterStory : MonoBehaviour
 
     private void Start()
 	{
-		lastPlayer = PlayerState.Failed;
+		lastPlayerState = PlayerState.Failed;
 		StartCoroutine(GameLoop());
     }
     void Update () {
@@ -64,9 +64,9 @@ public class MasterStory : MonoBehaviour
     public void QuitGame()
     {
         // Without the Options object the menu is loaded by its build index, as GameLoop does.
-        if (go != null)
+        if (gameOptions != null)
         {
-            go.LoadMenu();
+            gameOptions.LoadMenu();
         }
         else
         {
@@ -75,15 +75,15 @@ public class MasterStory : MonoBehaviour
     }
 
     /// <summary>
-    /// The AI decides from the player's previous choice, before lastPlayer is replaced by this one.
+    /// The AI decides from the player's previous choice, before lastPlayerState is replaced by this one.
     /// </summary>
     public void setPlayerState(int player_num, PlayerState state)
 	{
 		players[0].SetState(state);
 		ai.LifeRemain = players[1].GetHealth();
-		ai.Turn ((int)lastPlayer);
+		ai.Turn ((int)lastPlayerState);
 		players [1].SetState (ai.getChooice());
-		lastPlayer = state;
+		lastPlayerState = state;
 		// Player 0 is hit only when the AI shoots with a bullet; player 1 only when the player
 		// shoots while holding a bullet.
 		players[0].doAction(ai.getChooice() == PlayerState.Shoot && players[1].GetBulletNumber() > 0);
@@ -120,9 +120,9 @@ public class MasterStory : MonoBehaviour
 			defeatImage.SetActive (true);
 			yield return new WaitForSeconds (3);
             
-            if (go != null)
+            if (gameOptions != null)
             {
-                go.LoadMenu();
+                gameOptions.LoadMenu();
             }
             else
             {
@@ -135,9 +135,9 @@ public class MasterStory : MonoBehaviour
 			players [1].playWinLose (false);
 			victoryImage.SetActive (true);
 			yield return new WaitForSeconds (3);
-            if (go != null )
+            if (gameOptions != null )
             {
-                go.WonLevel();
+                gameOptions.WonLevel();
             }
             else
             {

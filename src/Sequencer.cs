@@ -11,13 +11,13 @@ public class Sequencer : MonoBehaviour
     public GameObject action_go;
     public Player my_player;
     public MasterStory player_master;
-    private GameOptions go;
+    private GameOptions gameOptions;
     private float speed;
 
     private void Awake() {
         if(GameObject.Find("Options") != null){
-            go = GameObject.Find("Options").GetComponent<GameOptions>();
-            speed = go.getSpeed();
+            gameOptions = GameObject.Find("Options").GetComponent<GameOptions>();
+            speed = gameOptions.getSpeed();
         }
         else{
             // Without an Options object in the scene, a fixed speed of 5 is used.

@@ -49,10 +49,10 @@ public class TapHandler : MonoBehaviour
 
         tap_amount = 0;
 
-        Tumbleweed_Roll td = tumbleWeed.GetComponent<Tumbleweed_Roll>();
-        td.speed = speed;
+        Tumbleweed_Roll tumbleweedRoll = tumbleWeed.GetComponent<Tumbleweed_Roll>();
+        tumbleweedRoll.speed = speed;
 
-        yield return new WaitUntil(() => td.getStop());
+        yield return new WaitUntil(() => tumbleweedRoll.getStop());
 
         // Exactly one tap is needed, so not tapping at all also counts as a miss once the roll
         // stops.
@@ -90,10 +90,10 @@ public class TapHandler : MonoBehaviour
         
         tap_amount++;
         
-        Tumbleweed_Roll td = tumbleWeed.GetComponent<Tumbleweed_Roll>();
-        float X = td.getX();
+        Tumbleweed_Roll tumbleweedRoll = tumbleWeed.GetComponent<Tumbleweed_Roll>();
+        float X = tumbleweedRoll.getX();
         // The marker is drawn half a unit above the object's anchored y position.
-        float Y = td.getY()+0.5f;
+        float Y = tumbleweedRoll.getY()+0.5f;
 
         // The tap succeeds only within -9 to 9 of the anchored x position, for example a tap at x
         // = 10 misses.
