@@ -16,7 +16,7 @@ public class AI
 		_myBullets = 0;
 		_hisBullets = 0;
 	}
-	public PlayerState getChooice ()
+	public PlayerState getChoice ()
 	{
 		return _choice;
 	}
@@ -50,7 +50,7 @@ public class AI
 		} else if (hard < 90) {
 			Thinker (lastPlayerChoice);
 		} else {
-			Hirohic (lastPlayerChoice);
+			Heroic (lastPlayerChoice);
 		}
 		// A shot spends a bullet only when there is one, as the real count does; IsAIShot reads
 		// whether it was loaded after the bullet is spent.
@@ -156,7 +156,7 @@ public class AI
 	/// <summary>
 	/// Hardness 90 or more reaches this branch and leaves the previous choice unchanged.
 	/// </summary>
-	private void Hirohic (int lastTurn)
+	private void Heroic (int lastTurn)
 	{
 		
 	}

@@ -82,11 +82,11 @@ public class MasterStory : MonoBehaviour
 		players[0].SetState(state);
 		ai.LifeRemain = players[1].GetHealth();
 		ai.Turn ((int)lastPlayerState);
-		players [1].SetState (ai.getChooice());
+		players [1].SetState (ai.getChoice());
 		lastPlayerState = state;
 		// Player 0 is hit only when the AI shoots with a bullet; player 1 only when the player
 		// shoots while holding a bullet.
-		players[0].doAction(ai.getChooice() == PlayerState.Shoot && players[1].GetBulletNumber() > 0);
+		players[0].doAction(ai.getChoice() == PlayerState.Shoot && players[1].GetBulletNumber() > 0);
 		players[1].doAction(state == PlayerState.Shoot && players[0].GetBulletNumber() > 0);
 	}
 	

@@ -11,7 +11,7 @@ public class AiTests
         return playerChoices.Select(choice =>
         {
             ai.Turn(choice);
-            return ai.getChooice();
+            return ai.getChoice();
         }).ToArray();
     }
 
@@ -39,7 +39,7 @@ public class AiTests
         var shots = new[] { 0, 3, 0 }.Select(choice =>
         {
             ai.Turn(choice);
-            return (ai.getChooice(), ai.IsAIShot());
+            return (ai.getChoice(), ai.IsAIShot());
         });
         Assert.Equal(new[] { (PlayerState.Shoot, false), (PlayerState.Relode, false), (PlayerState.Shoot, true) }, shots);
     }

@@ -302,10 +302,10 @@ namespace TapTapShoot
             }
         }
         [ClientRpc]
-        public void RpcGameDone(int loosingPlayerId)
+        public void RpcGameDone(int losingPlayerId)
         {
             // Any player whose id is not the loser's sees the win message.
-            if (localPlayer.playerId == loosingPlayerId)
+            if (localPlayer.playerId == losingPlayerId)
             {
                 lostMSG.SetActive(true);
             }
