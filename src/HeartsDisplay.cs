@@ -20,7 +20,7 @@ public class HeartsDisplay : MonoBehaviour
     {
         for (int i = 0; i < _numOfHearts; i++)
         {
-			GameObject heart = Instantiate (heartPrefab, this.heartsLocation.transform) as GameObject;
+			GameObject heart = Instantiate (heartPrefab, this.heartsLocation.transform);
 			// Hearts sit 11 units apart, growing left or right; the third heart sits at x = 22 or
 			// -22.
 			heart.transform.localPosition = new Vector3 (i * 11 * (_ltr ? 1 : -1), 0, 0);

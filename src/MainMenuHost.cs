@@ -40,9 +40,8 @@ public class MainMenuHost : MonoBehaviour
         }
         // Kept so the room can later be destroyed by its id.
         _netId = (ulong)matchInfo.networkId;
-        MatchInfo info = matchInfo;
-        NetworkServer.Listen(info,9000);
-        NetworkManager.singleton.StartHost(info);
+        NetworkServer.Listen(matchInfo,9000);
+        NetworkManager.singleton.StartHost(matchInfo);
     }
 
     public void CancleRoomCreate()

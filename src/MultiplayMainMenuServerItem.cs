@@ -34,8 +34,7 @@ public class MultiplayMainMenuServerItem : MonoBehaviour
 		if (success)
 		{
 			// The client is started only on success; a failure is just logged.
-			MatchInfo info = matchInfo;
-			NetworkManager.singleton.StartClient(info);
+			NetworkManager.singleton.StartClient(matchInfo);
 		}
 		else
 		{

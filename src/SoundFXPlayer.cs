@@ -24,9 +24,6 @@ public class SoundFXPlayer : MonoBehaviour
     }
     public void MissedShoot()
     {
-        Animator bulletAnimator = GetComponent<Animator>();
-
-
         // The missed-shot sound goes through the shared SoundManager, plays only while isOtherShot
         // is set, and clears it so it plays once.
         if (isOtherShot)

@@ -44,6 +44,5 @@ public class TimerDrop : MonoBehaviour {
     public void setParameters(float rate, float start_good_time, float end_good_time, bool locked)
     {
         this.rate = rate;
-        Vector2 dalta = GetComponent<RectTransform>().sizeDelta;
     }
 }

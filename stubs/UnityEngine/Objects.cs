@@ -153,8 +153,6 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 sizeDelta;
-
         public Vector2 anchoredPosition
         {
             get => localPosition;
