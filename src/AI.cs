@@ -27,16 +27,16 @@ public class AI
 	}
 	
 	/// <summary>
-	/// The player's last choice as an int (1 and 3 move the tracked bullets of the player); Failed
-	/// before the first round.
+	/// The player's last choice as an int (Relode and Shoot move the tracked bullets of the
+	/// player); Failed before the first round.
 	/// </summary>
 	public void Turn (int lastPlayerChoice)
 	{
-		if (lastPlayerChoice == 1) {
+		if (lastPlayerChoice == (int)PlayerState.Relode) {
 			_hisBullets++;
 		}
 
-		if (lastPlayerChoice == 3 && _hisBullets > 0) {
+		if (lastPlayerChoice == (int)PlayerState.Shoot && _hisBullets > 0) {
 			_hisBullets--;
 		}
 		// Random.Range(0,100) returns 0 to 99, so a hardness of 85 plays a strategy about 85

@@ -24,7 +24,7 @@ public class HeartsDisplay : MonoBehaviour
 			// Hearts sit 11 units apart, growing left or right; the third heart sits at x = 22 or
 			// -22.
 			heart.transform.localPosition = new Vector3 (i * 11 * (_ltr ? 1 : -1), 0, 0);
-			heart.transform.localScale = new Vector3(1, 1, 1);
+			heart.transform.localScale = Vector3.one;
             HeartController heartController = heart.GetComponent <HeartController>();
             _hearts.Add(heartController);
         }

@@ -49,7 +49,7 @@ public class MultiplayMainMenuFindRoom : MonoBehaviour
 		foreach (var match in matches)
 		{
 			var item =
-				Instantiate(MultiplayMainMenuServerItem, new Vector3(0, 0, 0), Quaternion.identity, ScrollContent.transform);
+				Instantiate(MultiplayMainMenuServerItem, Vector3.zero, Quaternion.identity, ScrollContent.transform);
 			item.RoomName = match.name;
 			item.NetId = (ulong)match.networkId;
 		}

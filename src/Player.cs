@@ -21,8 +21,8 @@ public class Player : MonoBehaviour
 
     public void doAction(bool OtherShot)
     {
-        // The state enum is passed as an int, and PlayerGUIHandler maps 0 to 3 onto Fail, Reload,
-        // Dodge and Shoot, so the enum order has to match.
+        // The state enum is passed as an int, and PlayerGUIHandler maps Failed, Relode, Evade and
+        // Shoot onto Fail, Reload, Dodge and Shoot.
         StartCoroutine(playerAnimation.PlayAction((int) _state, _bullet_number, OtherShot));
     }
 

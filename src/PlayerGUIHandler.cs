@@ -8,8 +8,8 @@ public class PlayerGUIHandler : MonoBehaviour
 
     public bool isIdle;
     /// <summary>
-    /// Any stateID outside 0 to 3 sets no trigger, so the wait below depends on isIdle already
-    /// being true or being set some other way.
+    /// Any stateID other than Failed, Relode, Evade or Shoot sets no trigger, so the wait below
+    /// depends on isIdle already being true or being set some other way.
     /// </summary>
     public IEnumerator PlayAction(int stateID, int ammo, bool isOtherShot)
     {
@@ -20,16 +20,16 @@ public class PlayerGUIHandler : MonoBehaviour
 
         switch (stateID)
         {
-            case 0:
+            case (int)PlayerState.Failed:
                 anim.SetTrigger("Fail");
                 break;
-            case 1:
+            case (int)PlayerState.Relode:
                 anim.SetTrigger("Reload");
                 break;
-            case 2:
+            case (int)PlayerState.Evade:
                 anim.SetTrigger("Dodge");
                 break;
-            case 3:
+            case (int)PlayerState.Shoot:
                 anim.SetTrigger("Shoot");
                 break;
             default:
