@@ -60,6 +60,7 @@ public class TapHandler : MonoBehaviour
             this.isSucceded = false;
         }
 
+        // A miss keeps the X marker shown until the next roll starts.
         if(!this.isSucceded)
             XImage.SetActive(true);
 
@@ -67,8 +68,6 @@ public class TapHandler : MonoBehaviour
         tap_button_go.SetActive(false);
         tap_Image.SetActive(false);
         timer_go.SetActive(false);
-        // A miss keeps the X marker shown until the next roll starts; the V marker is cleared.
-        XImage.SetActive(!this.isSucceded);
         VImage.SetActive(false);
         hand.SetActive(false);
         timerfail.SetActive(false);
